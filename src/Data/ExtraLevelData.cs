@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Dortatra.Engine;
+using System.Xml;
+using Microsoft.Xna.Framework.Storage;
+
+namespace Dortatra.Data
+{
+	/// <summary>
+	/// Level XML nodes from extra_level_data.xml keyed by id; an unknown id throws in GetLevelData.
+	/// </summary>
+	public class ExtraLevelData
+	{
+		public System.Xml.XmlNode GetLevelData(string levelId)
+		{
+			return entData[levelId];
+		}
+
+		Dictionary<string, XmlNode> entData = new Dictionary<string, XmlNode>();
+
+		public ExtraLevelData()
+		{
+			string filePathName = StorageContainer.TitleLocation + "/content/xmldata/extra_level_data.xml";
+
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.Load(filePathName);
+
+			XmlNodeList levelNodes = doc.SelectNodes("extra_level_data/levels/level");
+			foreach (XmlNode levelNode in levelNodes)
+			{
+				// A duplicate or missing id attribute throws while loading.
+				entData.Add(levelNode.Attributes["id"].Value, levelNode);
+			}
+		}
+	}
+}
