@@ -52,6 +52,13 @@ namespace Dortatra.Assets
 			assets.LoadTexture("char/boss", "gfx/portraits/boss");
 			assets.LoadTexture("char/hero", "gfx/portraits/hero");
 			assets.LoadTexture("char/voice", "gfx/portraits/voice");
+			
+			assets.LoadTexture("menu/cog_48", "gfx/menu/cog_48");
+			assets.LoadTexture("menu/cogtext_48_l", "gfx/menu/cogtext_48_l");
+			assets.LoadTexture("menu/cogtext_48_m", "gfx/menu/cogtext_48_m");
+			assets.LoadTexture("menu/cogtext_48_r", "gfx/menu/cogtext_48_r");
+			assets.LoadTexture("icon/tick", "gfx/icon/tick");
+			assets.LoadTexture("icon/cross", "gfx/icon/cross");
 				
 		}
 		

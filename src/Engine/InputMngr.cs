@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
-using Dortatra.Baselibs;
 using Dortatra.Engine;
 using Dortatra.Gfx;
 

@@ -134,7 +134,7 @@ namespace Dortatra.Ent
             return base.Update(update);
         }
 
-        public override void Render(GfxData gfx, Microsoft.Xna.Framework.Graphics.Color tint, Microsoft.Xna.Framework.Vector2 offset)
+        public override void Render(GfxData gfx, Microsoft.Xna.Framework.Color tint, Microsoft.Xna.Framework.Vector2 offset)
         {
             if (State != States.Dead)
             {
@@ -146,7 +146,7 @@ namespace Dortatra.Ent
 
             if (State != States.Dead)
             {
-                base.Render(gfx, Microsoft.Xna.Framework.Graphics.Color.White, offset + new Microsoft.Xna.Framework.Vector2(0, deathY));
+                base.Render(gfx, Microsoft.Xna.Framework.Color.White, offset + new Microsoft.Xna.Framework.Vector2(0, deathY));
             }
         }
 

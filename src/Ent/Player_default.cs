@@ -187,17 +187,17 @@ namespace Dortatra.Ent
 		public override void Render
 		(
 			  Engine.GfxData gfx
-			, Microsoft.Xna.Framework.Graphics.Color tint
+			, Microsoft.Xna.Framework.Color tint
 			, Microsoft.Xna.Framework.Vector2 offset
 		)
         {
 			// The flash alpha cycles every 256 time units. When vulnerable or at zero health the
 			// sprite is drawn opaque white instead.
 			int flashTime = (int)flashTimer%256;
-			Microsoft.Xna.Framework.Graphics.Color flashColour = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, (byte)Misc.Lerp.RampUpDown(flashTime, 255, 16, 32));
+			Microsoft.Xna.Framework.Color flashColour = new Microsoft.Xna.Framework.Color(255, 255, 255, (int)Misc.Lerp.RampUpDown(flashTime, 255, 16, 32));
 
 			if (playingGame.Osd.IsVulnerable || playingGame.Osd.Health <= 0)
-				flashColour = Microsoft.Xna.Framework.Graphics.Color.White;
+				flashColour = Microsoft.Xna.Framework.Color.White;
 			bulletCollection.Render(gfx, bulletTex, offset);		
 
 			// The sprite frame is drawn offset from the collision box (-12, -45), so it is larger

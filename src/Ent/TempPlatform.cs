@@ -83,7 +83,7 @@ namespace Dortatra.Ent
 				// Fades as the timer runs down, for example 25 left gives alpha 127.
 				byte alpha = crumbleTimer==0f ? (byte)255 : (byte)(crumbleTimer / 50f * 255f);
 				
-				var c = new Color(255,255,255,alpha);
+				var c = new Color(255,255,255,(int)alpha);
 				gfx.CurrentSprites.Batch.Draw(Texture, Pos+new Vector2(-34f,0f)+offset, c);
 			}
 		}

@@ -59,7 +59,7 @@ namespace Dortatra.GameStates
 		public void Render(Engine.GfxData gfx)
 		{	
 			gfx.MainTarget.SetAsRenderTarget(true);
-			gfx.Dev.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.DepthBuffer | Microsoft.Xna.Framework.Graphics.ClearOptions.Target, new Microsoft.Xna.Framework.Graphics.Color(55, 91, 47), 1f, 0);
+			gfx.Dev.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.DepthBuffer | Microsoft.Xna.Framework.Graphics.ClearOptions.Target, new Microsoft.Xna.Framework.Color(55, 91, 47), 1f, 0);
 
 			// The pass loop runs from Early while the pass's integer value is below 3. Every
 			// manager receives every pass and ignores the ones it does not draw in.

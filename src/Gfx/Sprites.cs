@@ -2,7 +2,6 @@ using System.Diagnostics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Dortatra.Engine;
-using Dortatra.Baselibs;
 
 
 
@@ -33,7 +32,7 @@ namespace Dortatra.Gfx
 					#endif
 						
 					gfx.CurrentSprites = this;
-					Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+					Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 				} else {
 					#if DEBUG
 						System.Diagnostics.Debug.Assert(gfx.CurrentSprites==this);

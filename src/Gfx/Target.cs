@@ -12,16 +12,14 @@ namespace Dortatra.Gfx
 	{
 		protected bool hasDepth;
 		protected RenderTarget2D render;
-		protected DepthStencilBuffer depth;
-		protected DepthStencilBuffer oldDepth;
 		protected GfxData gfx;
 		public Sprites Sprites;
 		
 		
 		/// <summary>
-		/// GetTexture is only valid after rendering to the target has ended.
+		/// The target itself, valid as a texture after rendering to the target has ended.
 		/// </summary>
-		public Texture2D Texture { get {return render.GetTexture();} }
+		public Texture2D Texture { get {return render;} }
 		public Rectangle Rectangle = new Rectangle(0,0,0,0);
 		public Vector2 Size = Vector2.Zero;
 		
@@ -45,8 +43,7 @@ namespace Dortatra.Gfx
 			Size.X = width;
 			Size.Y = height;
 			
-			render = new RenderTarget2D(gfx.Dev, width, height, 1, SurfaceFormat.Color);
-			if(hasDepth) depth = new DepthStencilBuffer(gfx.Dev, width, height, DepthFormat.Depth24Stencil8);
+			render = new RenderTarget2D(gfx.Dev, width, height, false, SurfaceFormat.Color, hasDepth ? DepthFormat.Depth24Stencil8 : DepthFormat.None);
 		}
 		
 		
@@ -55,21 +52,11 @@ namespace Dortatra.Gfx
 		public void SetAsRenderTarget(bool set) {
 			if(set) {
 				gfx.CurrentTarget = this;
-				gfx.Dev.SetRenderTarget(0,render);
-				// The device's depth buffer is saved so it can be restored when the target is
-				// unset.
-				oldDepth = gfx.Dev.DepthStencilBuffer;
-				if(hasDepth) {
-					gfx.Dev.DepthStencilBuffer = depth;
-				} else { 
-					gfx.Dev.DepthStencilBuffer = null;
-				}
+				gfx.Dev.SetRenderTarget(render);
 				
 			} else {
 				// Unsetting always returns to the back buffer, not to any previously set target.
-				gfx.Dev.SetRenderTarget(0, null);
- 				gfx.Dev.DepthStencilBuffer = oldDepth;
-				if(hasDepth) oldDepth = null;
+				gfx.Dev.SetRenderTarget(null);
 				gfx.CurrentTarget = null;
 			}
 		}
@@ -77,13 +64,12 @@ namespace Dortatra.Gfx
 	
 	
 	/// <summary>
-	/// Wraps the device's current target and depth buffer rather than creating new ones.
+	/// Wraps the back buffer, the null target, and its depth buffer rather than creating new ones.
 	/// </summary>
 	public class TargetMain : Target
 	{
 		public TargetMain(GfxData gfx, bool hasDepth) : base(gfx, hasDepth) {
-			render = (RenderTarget2D)gfx.Dev.GetRenderTarget(0);
-			depth = hasDepth ? gfx.Dev.DepthStencilBuffer : null;
+			render = null;
 
 			Rectangle.Width = gfx.Pp.BackBufferWidth;
 			Rectangle.Height = gfx.Pp.BackBufferHeight;

@@ -46,7 +46,7 @@ namespace Dortatra.Menu
 
         public virtual void Open()
         {
-            Debug.Assert(State == States.Closed);
+            System.Diagnostics.Debug.Assert(State == States.Closed);
             State = States.Opening;
         }
 
@@ -54,7 +54,7 @@ namespace Dortatra.Menu
         {
             // Only an open control can close; closing twice, or closing while it is still opening,
             // asserts.
-            Debug.Assert(State == States.OpenActive || State == States.OpenInactive);
+            System.Diagnostics.Debug.Assert(State == States.OpenActive || State == States.OpenInactive);
             State = States.Closing;
         }
 

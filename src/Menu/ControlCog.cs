@@ -76,7 +76,7 @@ namespace Dortatra.Menu
                 IsSelected ? Color.White : Color.Gray, rotation);
 
             // Render frame
-            Color tint = new Color(255, 255, 255, IsSelected ? (byte)(255.0f) : (byte)(128.0f));
+            Color tint = new Color(255, 255, 255, IsSelected ? 255 : 128);
             if (IsIconLeft)
             {
                 Spr.Do(gfx, assets.Tex("menu/cogtext_48_l"), cogPosition.X, cogPosition.Y, tint);

@@ -56,9 +56,9 @@ namespace Dortatra.Menu
         {
             // Control names must be unique within a dialog, and a control can belong to only one
             // dialog.
-            Debug.Assert(controls[control.Name] == null);
+            System.Diagnostics.Debug.Assert(controls[control.Name] == null);
             controls[control.Name] = control;
-            Debug.Assert(control.ParentDialog == null);
+            System.Diagnostics.Debug.Assert(control.ParentDialog == null);
             control.ParentDialog = this;
         }
 
@@ -131,11 +131,11 @@ namespace Dortatra.Menu
             {
                 // A dialog must open with something selected, either already or pending through
                 // SetSelected.
-                Debug.Assert(nextSelectedControl != null);
+                System.Diagnostics.Debug.Assert(nextSelectedControl != null);
             }
 
             // Open all controls
-            Debug.Assert(State == States.Closed);
+            System.Diagnostics.Debug.Assert(State == States.Closed);
             State = States.Opening;
             foreach (ControlBase c in controls.Values)
             {
@@ -145,7 +145,7 @@ namespace Dortatra.Menu
 
         public virtual void Close()
         {
-            Debug.Assert(State == States.Open);
+            System.Diagnostics.Debug.Assert(State == States.Open);
             State = States.Closing;
             foreach (ControlBase c in controls.Values)
             {
@@ -157,7 +157,7 @@ namespace Dortatra.Menu
         {
             // Only one pending selection per frame; a second SetSelected before Update has
             // processed the first trips this assert.
-            Debug.Assert(this.nextSelectedControl == null);
+            System.Diagnostics.Debug.Assert(this.nextSelectedControl == null);
 
             // Move the pointer
             if (dialogPointer != null)

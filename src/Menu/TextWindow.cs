@@ -163,11 +163,11 @@ namespace Dortatra.Menu
                             else if (chunk == 'c')
                                 scanMode = TextWindowChunk.Types.Colour;
                             else
-                                Debug.Assert(false);
+                                System.Diagnostics.Debug.Assert(false);
 
                             // Jump past : as well.
                             scan++;
-                            Debug.Assert(text[scan] == ':');
+                            System.Diagnostics.Debug.Assert(text[scan] == ':');
 
                             scan++;
                             lastChunkEnd = scan;
@@ -245,7 +245,7 @@ namespace Dortatra.Menu
                 switch(chunks[i].Type)
                 {
                     case TextWindowChunk.Types.None:
-                        Debug.Assert(false);
+                        System.Diagnostics.Debug.Assert(false);
                         break;
 
                     case TextWindowChunk.Types.NewLine:

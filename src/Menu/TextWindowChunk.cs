@@ -50,11 +50,11 @@ namespace Dortatra.Menu
 			// Colour codes are three letters; "ori" gives transparent black, and unknown codes
 			// assert in debug builds.
 			switch(Debug_string) {
-			case "ori": Color = Color.TransparentBlack; break;
+			case "ori": Color = Color.Transparent; break;
 			case "red": Color = Color.Red; break;
 			case "gre": Color = Color.DarkGreen; break;
 			case "yel": Color = new Color(128, 128, 0); break;
-			default: System.Diagnostics.Debug.Assert(false); Color = Color.TransparentBlack; break;
+			default: System.Diagnostics.Debug.Assert(false); Color = Color.Transparent; break;
 			}
 		}
 		

@@ -114,7 +114,7 @@ namespace Dortatra.GameStates.PlayingGame
             }
             else
             {
-                Debug.Assert(false);
+                System.Diagnostics.Debug.Assert(false);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Dortatra.GameStates.PlayingGame
                 // An unknown id throws KeyNotFoundException from the indexer before the assert is
                 // reached.
                 this.Level = levels[id];
-                Debug.Assert(Level != null);
+                System.Diagnostics.Debug.Assert(Level != null);
                 // Every switch creates a new player at the level's "s0" marker, so no player state
                 // carries over between levels.
                 Player = new Player_default(this, assets, 

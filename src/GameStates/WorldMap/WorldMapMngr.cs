@@ -80,15 +80,15 @@ namespace Dortatra.GameStates.WorldMap
 				RenderMainMenu(gfx);
 			else if (state == States.OnGame)
 			{
-                gfx.CurrentSprites.Batch.Draw(texture, Microsoft.Xna.Framework.Vector2.Zero, Microsoft.Xna.Framework.Graphics.Color.White);
+                gfx.CurrentSprites.Batch.Draw(texture, Microsoft.Xna.Framework.Vector2.Zero, Microsoft.Xna.Framework.Color.White);
 			}
             gfx.CurrentTarget.Sprites.Use(false);
 		} 
 
 		private void RenderMainMenu(Engine.GfxData gfx)
 		{
-			gfx.CurrentSprites.Batch.Draw(texture, Microsoft.Xna.Framework.Vector2.Zero, Microsoft.Xna.Framework.Graphics.Color.Gray);
-			gfx.CurrentSprites.Batch.DrawString(assets.Font("debug"), "PRESS A TO START GAME!", new Microsoft.Xna.Framework.Vector2(200,200), Microsoft.Xna.Framework.Graphics.Color.White);
+			gfx.CurrentSprites.Batch.Draw(texture, Microsoft.Xna.Framework.Vector2.Zero, Microsoft.Xna.Framework.Color.Gray);
+			gfx.CurrentSprites.Batch.DrawString(assets.Font("debug"), "PRESS A TO START GAME!", new Microsoft.Xna.Framework.Vector2(200,200), Microsoft.Xna.Framework.Color.White);
 		}
 		
 

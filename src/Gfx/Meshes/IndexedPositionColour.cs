@@ -30,19 +30,15 @@ namespace Dortatra.Gfx.Meshes
 		public void Render(GfxData gfx)
 		{
 			// VERTEX SHADER BEGIN
-			gfx.Dev.VertexDeclaration = debug_vertexDeclaration;
-			debug_effect.Begin();
 			foreach (EffectPass pass in debug_effect.CurrentTechnique.Passes)
 			{
 				// PIXEL SHADER
-				pass.Begin();
+				pass.Apply();
 				// shader calcs
-				gfx.Dev.RenderState.CullMode = CullMode.None;
+				gfx.Dev.RasterizerState = RasterizerState.CullNone;
 				Debug_DrawTriangleList(gfx);
 				// PIXEL SHADER END
-				pass.End();
 			}
-			debug_effect.End();
 
 			// VERTEX SHADER END
 		}
@@ -59,13 +55,13 @@ namespace Dortatra.Gfx.Meshes
 
 		void Debug_InitWrapper(GraphicsDevice dev)
 		{
-			debug_vertexDeclaration = new VertexDeclaration(dev, VertexPositionColor.VertexElements);
+			debug_vertexDeclaration = VertexPositionColor.VertexDeclaration;
 			WorldMatrix = Matrix.CreateTranslation(0, 0, 0);
 			ViewMatrix = Matrix.CreateLookAt(new Vector3(0, 10, -10), new Vector3(0, 0, 10), Vector3.Up);
 			ProjectionMatrix =
 				Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), (float)dev.Viewport.Width / (float)dev.Viewport.Height, 0.1f, 100.0f);
 
-			debug_effect = new BasicEffect(dev, null)
+			debug_effect = new BasicEffect(dev)
 							   {
 								   VertexColorEnabled = true, World = WorldMatrix, View = ViewMatrix, Projection = ProjectionMatrix
 							   };
@@ -76,7 +72,7 @@ namespace Dortatra.Gfx.Meshes
 			debug_vertices = vertices;
 			// A new buffer is allocated on every call, but drawing uses the array, not this
 			// buffer.
-			debug_vertexBuffer = new VertexBuffer(dev, VertexPositionColor.SizeInBytes * vertices.Length, BufferUsage.None);
+			debug_vertexBuffer = new VertexBuffer(dev, typeof(VertexPositionColor), vertices.Length, BufferUsage.None);
 			debug_vertexBuffer.SetData(vertices);
 		}
 

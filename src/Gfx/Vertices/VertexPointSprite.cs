@@ -27,14 +27,11 @@ namespace Dortatra.Gfx.Vertices
         /// </summary>
         public static readonly VertexElement[] VertexElements =
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3,
-                VertexElementMethod.Default, VertexElementUsage.Position, 0),
+            new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
 
-            new VertexElement(0, 12, VertexElementFormat.Single,
-                VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
+            new VertexElement(12, VertexElementFormat.Single, VertexElementUsage.PointSize, 0),
 
-            new VertexElement(0, 16, VertexElementFormat.Color,
-                VertexElementMethod.Default, VertexElementUsage.Color, 0),
+            new VertexElement(16, VertexElementFormat.Color, VertexElementUsage.Color, 0),
         };
 
         /// <summary>
