@@ -31,7 +31,6 @@ namespace Dortatra
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferredBackBufferWidth = (int)screenSize.X;
             graphics.PreferredBackBufferHeight = (int)screenSize.Y;
-            graphics.PreferredDepthStencilFormat = Microsoft.Xna.Framework.Graphics.DepthFormat.Depth24Stencil8;
             Content.RootDirectory = "content";
         }
 
