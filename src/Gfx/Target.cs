@@ -64,7 +64,7 @@ namespace Dortatra.Gfx
 	
 	
 	/// <summary>
-	/// Wraps the back buffer, the null target, and its depth buffer rather than creating new ones.
+	/// Wraps the device's current target and depth buffer rather than creating new ones.
 	/// </summary>
 	public class TargetMain : Target
 	{
