@@ -20,7 +20,7 @@ namespace Dortatra.Ent
         BulletCollection bulletCollection;
 
         public Cannon(PlayingGameMngr playingGame, Collection assets, string code, Vector2 pos)
-            : base(pos, assets.Tex("enemy"), (code == "{{") ? 24 : ((code == "}}") ? 25 : ((code == "-{") ? 26 : 27)))
+            : base(pos, assets.Tex("enemy"), (code == "{{") ? 24 : ((code == "}}") ? 25 : ((code == "={") ? 26 : 27)))
         {
             this.playingGame = playingGame;
             font = assets.Font("debug");
