@@ -113,6 +113,14 @@ namespace Dortatra.Tests
                 for (int i = 0; i < 150; i++) { g.Frames(1); doubleTop = System.Math.Min(doubleTop, g.Play.Player.Pos.Y); }
                 Assert.True(doubleTop < top - 16);
                 Assert.Equal(512, g.Play.Player.Pos.Y);
+
+                g.Hold(Keys.Right, Keys.Space);
+                g.Frames(1);
+                g.Release();
+                g.Hold(Keys.Right);
+                g.Frames(70);
+                Assert.Equal(Player_default.State.Walking, TestGame.Field<Player_default.State>(g.Play.Player, "state"));
+                Assert.Equal(new Point(0, 2), TestGame.Field<Point>(TestGame.Field<object>(g.Play.Player, "sSheet"), "m_startCell"));
             });
         }
 
@@ -206,6 +214,12 @@ namespace Dortatra.Tests
                 Assert.Equal(lives - 1, g.Play.Osd.LivesLeft);
                 Assert.Equal(g.Play.Level.FindMarker("s0").Pos, g.Play.Player.Pos);
                 Assert.Equal(0, g.Play.Level.Tiles[27, 17]);
+
+                g.Play.Level.Tiles[3, 15] = 3;
+                g.Frames(2);
+                g.Tap(Keys.Space);
+                g.Frames(220);
+                Assert.Equal(lives - 2, g.Play.Osd.LivesLeft);
             });
         }
 

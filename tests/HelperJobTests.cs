@@ -38,6 +38,7 @@ namespace Dortatra.Tests
                 target.Sprites.Use(true);
                 target.Sprites.Use(true);
                 Spr.Do(gfx, g.App.Assets.Tex("coin"), 0, 0);
+                Spr.DoC(gfx, g.App.Assets.Tex("coin"), 16, 48, Color.White);
                 target.Sprites.Use(false);
                 Assert.Same(target.Sprites, gfx.CurrentSprites);
                 target.Sprites.Use(false);
@@ -47,6 +48,7 @@ namespace Dortatra.Tests
                 Color[] pixels = new Color[64 * 64];
                 target.Texture.GetData(pixels);
                 Assert.Equal(new Color(255, 215, 0), pixels[1 * 64 + 1]);
+                Assert.Equal(new Color(255, 215, 0), pixels[60 * 64 + 1]);
                 Assert.Equal(Color.Red, pixels[40 * 64 + 40]);
 
                 VertexBuffer points = new VertexBuffer(gfx.Dev, new VertexDeclaration(VertexPointSprite.SizeInBytes, VertexPointSprite.VertexElements), 2, BufferUsage.None);

@@ -48,6 +48,9 @@ namespace Dortatra.Tests
                 Results still = Move(map1, true, 200, 300, 0);
                 Assert.Equal(0, still.DistPossible);
                 Assert.Equal(0, still.TilesTouchedCount);
+                Results shortBox = new Results { DistReq = 30 };
+                map1.AttemptMoveY(new Vector2(200, 500), new Vector2(31, 20), shortBox);
+                Assert.Equal(23, shortBox.DistPossible);
             });
         }
 
@@ -130,6 +133,8 @@ namespace Dortatra.Tests
             Assert.Equal(new Point(10, font.LineSpacing), chunks[1].Bounds.Location);
             window.Set("aaa", font, new Rectangle(0, 0, 200, 200), TextWindow.Justification.Centre);
             Assert.Equal((200 - word - space) / 2, chunks[0].Bounds.X);
+            window.Set(string.Join(" ", Enumerable.Repeat("a", 150)), font, new Rectangle(0, 0, 400, 2000));
+            Assert.Equal(150, TestGame.Field<int>(window, "chunkCount"));
         }
 
         [Fact]
@@ -209,6 +214,17 @@ namespace Dortatra.Tests
             Assert.False(message.IsClosed);
             message.Update(update);
             Assert.True(message.IsClosed);
+
+            CharacterMessage bare = new CharacterMessage(null, g.App.Assets);
+            bare.Init();
+            bare.Open();
+            bare.Update(update);
+            g.Do(() =>
+            {
+                g.App.GfxData.MainTarget.Sprites.Use(true);
+                bare.Render(g.App.GfxData);
+                g.App.GfxData.MainTarget.Sprites.Use(false);
+            });
         }
 
         [Fact]
@@ -233,6 +249,15 @@ namespace Dortatra.Tests
                     Assert.Equal(table[0, 0], TestGame.Field<string>(TestGame.Field<object>(g.States.SpeechOverlay, "menuOverlay"), "text"));
                     g.SkipCutscene();
                 }
+
+                DataDriven win = new DataDriven(g.App.GfxData, g.App.Assets, g.States, CutsceneData.Win);
+                win.Start();
+                for (int i = 0; i < 400 && (win.IsPlaying || !g.States.SpeechOverlay.IsHidden); i++)
+                {
+                    if (win.IsPlaying) win.Update(null);
+                    g.Tap(Keys.Space);
+                }
+                Assert.True(g.States.SpeechOverlay.IsHidden && !win.IsPlaying);
             });
         }
 

@@ -53,14 +53,14 @@ namespace Dortatra.Cutscenes
             {
                 stateMngr.SpeechOverlay.Show(data[stateIdx, 0], "char/"+data[stateIdx, 1], Dortatra.GameStates.SpeechOverlay.SpeechOverlayMngr.ClosesBy.ButtonA);
                 stateIdx++;
+            }
 
-                // Playing ends when the last line is shown, not when it closes; a table with one
-                // row never reaches this.
-                if (stateIdx == data.GetLength( 0 ))
-                {
-                    stateMngr.PlayingGame.IsActive = true;
-                    IsPlaying = false;
-                }
+            // Playing ends when the last line is shown, not when it closes; a table with one row
+            // ends with its first line.
+            if (stateIdx == data.GetLength( 0 ))
+            {
+                stateMngr.PlayingGame.IsActive = true;
+                IsPlaying = false;
             }
 
         }

@@ -119,6 +119,9 @@ namespace Dortatra.Data
             }
             else
             {
+                // Each activation loads the art from file again, so this activation's copies go.
+                foreach (Texture2D bgTexture in bgTextures)
+                    if (bgTexture != null) bgTexture.Dispose();
                 bgTextures = null;
             }
 
@@ -430,10 +433,9 @@ namespace Dortatra.Data
                     }
                     else
                     {
-                        // Going down, the box is placed at the top of the tile row that holds its
-                        // bottom edge, not at the blocking row. The result is measured from tl.Y,
-                        // not from the bottom edge.
-                        float oldDist = (minTileY * 32) - (tl.Y);
+                        // Stops the box one pixel short of the blocking row's top edge, whatever
+                        // its height. The result is measured from tl.Y, not from the bottom edge.
+                        float oldDist = (currTileY * 32 - 1 - size.Y) - (tl.Y);
 
                         results.DistPossible = oldDist;
                     }

@@ -36,9 +36,8 @@ namespace Dortatra.Engine
         public InputKeys()
         {
             // Starts with the current state so keys already held at startup do not register as
-            // pressed. newState stays default until the first Update, which moves it into
-            // oldState.
-            oldState = Keyboard.GetState();
+            // pressed: the first Update moves it into oldState.
+            newState = Keyboard.GetState();
         }
 
         public void Update()

@@ -32,7 +32,8 @@ namespace Dortatra.Engine
 
 		public InputMouse()
 		{
-			oldState = Mouse.GetState();
+			// The first Update moves this into oldState, so it reports no startup movement.
+			newState = Mouse.GetState();
 		}
 
 		public void Update(Vector2 screenSize)

@@ -136,12 +136,11 @@ namespace Dortatra.Ent
 
         public override void Render(GfxData gfx, Microsoft.Xna.Framework.Color tint, Microsoft.Xna.Framework.Vector2 offset)
         {
-            if (State != States.Dead)
+            // Bullets are drawn in every state, since they still fly and hurt once the boss is
+            // dead.
+            for (int i = 0; i < bulletCollections.Length; i++)
             {
-                for (int i = 0; i < bulletCollections.Length; i++)
-                {
-                    bulletCollections[i].Render(gfx, bulletTex, offset);
-                }
+                bulletCollections[i].Render(gfx, bulletTex, offset);
             }
 
             if (State != States.Dead)

@@ -493,11 +493,10 @@ namespace Dortatra.Ent
             if (results.DistPossible != results.DistReq)
             {
 
-                // Tile 3 hit while jumping goes straight to Dead, bypassing SetState, so no death
-                // sound or pause plays and stateTimer is not reset.
+                // Tile 3 hit while jumping starts the death pause, as landing on it does.
                 if (results.DidTouchAny(3))
                 {
-                    state = State.Dead;
+                    SetState(State.PauseBeforeDead);
                     return;
                 }
 				if (results.OnlyTouched(-1, 1))
@@ -742,6 +741,8 @@ namespace Dortatra.Ent
             {
                 case State.Walking:
                     Engine.Audio.PlaySound("girl_land");
+                    // Another state's animation was showing, so the walk animation is set afresh.
+                    alreadyMovingLeft = alreadyMovingRight = false;
                     break;
 
                 case State.Ducking:

@@ -244,8 +244,9 @@ namespace Dortatra.Menu
             // calc offset
             Vector2 offset = isOnLeft ? new Vector2(70,200) : new Vector2(700,200);
 
-            // the character
-            gfx.CurrentSprites.Batch.Draw(tex, new Rectangle(470 - tex.Width + (int)offset.X, 270 - tex.Height + (int)offset.Y, tex.Width, tex.Height), null, col1, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
+            // the character, once SetContent has given one
+            if (tex != null)
+                gfx.CurrentSprites.Batch.Draw(tex, new Rectangle(470 - tex.Width + (int)offset.X, 270 - tex.Height + (int)offset.Y, tex.Width, tex.Height), null, col1, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
 
             // the speech bubble (using 3-scale)
             gfx.CurrentSprites.Batch.Draw(bubbleTex[0], new Vector2(bubbleX, 196)+offset, col1);

@@ -28,8 +28,8 @@ namespace Dortatra.Menu
         private string text;
         private Justification justification;
         /// <summary>
-        /// Fixed capacity of 100 chunks; every word, line break, icon and colour tag takes one, and
-        /// nothing checks the limit, so longer text overruns the array.
+        /// Starts with 100 chunks; every word, line break, icon and colour tag takes one, and
+        /// longer text grows the array before it is parsed.
         /// </summary>
         private TextWindowChunk[] chunks = new TextWindowChunk[100];
         private int chunkCount;
@@ -106,6 +106,9 @@ namespace Dortatra.Menu
             int scan = 0;
             int end = text.Length;
             int lastChunkEnd = 0;
+            // Each chunk takes at least one character, so the text length bounds the chunk count.
+            if (end > chunks.Length)
+                Array.Resize(ref chunks, end);
 
             while (scan != end)
             {
@@ -318,8 +321,8 @@ namespace Dortatra.Menu
                     case TextWindowChunk.Types.String:
 
                         // Wraps before a word that would cross the right edge; a word wider than
-                        // the box still goes on its own line and overflows.
-                        if (lineLengthSoFar + chunks[i].Bounds.Width > bounds.Width)
+                        // the box still goes on its own line, never below an empty one, and overflows.
+                        if (lineLengthSoFar > 0 && lineLengthSoFar + chunks[i].Bounds.Width > bounds.Width)
                         {
                             JustifyPreviousLine(lastLinePen, i, lineLengthSoFar);
                             
@@ -347,8 +350,8 @@ namespace Dortatra.Menu
         }
 
         /// <summary>
-        /// Shifts chunks [start, end) by half the spare width, so every non-Left justification
-        /// centres; Right is treated as Centre. Example: width 200, line 120, offset 40.
+        /// Shifts chunks [start, end) by half the spare width for Centre, or by all of it for
+        /// Right. Example: width 200, line 120, offset 40 for Centre and 80 for Right.
         /// </summary>
         private void JustifyPreviousLine(int start, int end, int lineLength)
         {
@@ -357,7 +360,7 @@ namespace Dortatra.Menu
 
             // If the line is wider than the box, the offset is negative and the line shifts left
             // past the bounds.
-            int xOffset = (bounds.Width - lineLength) / 2;
+            int xOffset = (bounds.Width - lineLength) / (this.justification == Justification.Right ? 1 : 2);
 
             for (int i = start; i < end; i++)
             {

@@ -43,10 +43,9 @@ namespace Dortatra.Misc
         /// <param name="color"></param>
         public static void DoC(GfxData gfx, Texture2D tex, int x, int y, Color color)
         {
-            // The colour argument is ignored; this always draws red.
             gfx.CurrentSprites.Batch.Draw(tex,
                 new Vector2(x - tex.Width/2, y - tex.Height/2),
-                Color.Red);
+                color);
         }
 
         /// <summary>

@@ -70,8 +70,9 @@ namespace Dortatra.Gfx.Meshes
 		public void SetVertices(VertexPositionColor[] vertices)
 		{
 			debug_vertices = vertices;
-			// A new buffer is allocated on every call, but drawing uses the array, not this
-			// buffer.
+			// A new buffer is allocated on every call, replacing the last one, but drawing uses
+			// the array, not this buffer.
+			if (debug_vertexBuffer != null) debug_vertexBuffer.Dispose();
 			debug_vertexBuffer = new VertexBuffer(dev, typeof(VertexPositionColor), vertices.Length, BufferUsage.None);
 			debug_vertexBuffer.SetData(vertices);
 		}
