@@ -65,7 +65,7 @@ namespace Dortatra.Assets
 		/// Path includes the file extension, as the image file is read directly from the content
 		/// folder.
 		/// </summary>
-		public Texture2D LoadTexture2(string id, string path) { // Bypasses content pipeline, loads the image file directly from the content folder
+		public Texture2D LoadTextureFromFile(string id, string path) { // Bypasses content pipeline, loads the image file directly from the content folder
 			var fileName = StorageContainer.TitleLocation + "/content/" + path;
 			textures[id] = Texture2D.FromFile(gfx.Dev, fileName);
 			return Tex(id);

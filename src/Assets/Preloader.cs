@@ -18,22 +18,22 @@ namespace Dortatra.Assets
 		
 		
 		/// <summary>
-		/// LoadTexture2 entries load image files directly and need an extension; LoadTexture
+		/// LoadTextureFromFile entries load image files directly and need an extension; LoadTexture
 		/// entries use compiled pipeline assets.
 		/// </summary>
 		public static void Textures(GfxData gfx, Collection assets) {
 			assets.LoadTexture("debug_white", "gfx/debug/white");
-			assets.LoadTexture2("debug_tiles", "gfx/debug/collision.bmp");
+			assets.LoadTextureFromFile("debug_tiles", "gfx/debug/collision.bmp");
 			assets.LoadTexture("debug/16x16", "gfx/debug/16x24");
 			assets.LoadTexture("debug/16x16floor", "gfx/debug/16x24floor");
-			assets.LoadTexture2("testsheet", "gfx/debug/main-small.png");
-			assets.LoadTexture2("enemy", "gfx/debug/enemy.png");
-			assets.LoadTexture2("coin", "gfx/debug/coin.png");
-			assets.LoadTexture2("cannonLeft", "gfx/debug/cannonLeft.png");
-			assets.LoadTexture2("cannonRight", "gfx/debug/cannonRight.png");
-			assets.LoadTexture2("bulletSmall", "gfx/debug/bullet.png");
-			assets.LoadTexture2("bulletBig", "gfx/debug/bulletSuper.png");
-			assets.LoadTexture2("door", "gfx/debug/door.png");
+			assets.LoadTextureFromFile("testsheet", "gfx/debug/main-small.png");
+			assets.LoadTextureFromFile("enemy", "gfx/debug/enemy.png");
+			assets.LoadTextureFromFile("coin", "gfx/debug/coin.png");
+			assets.LoadTextureFromFile("cannonLeft", "gfx/debug/cannonLeft.png");
+			assets.LoadTextureFromFile("cannonRight", "gfx/debug/cannonRight.png");
+			assets.LoadTextureFromFile("bulletSmall", "gfx/debug/bullet.png");
+			assets.LoadTextureFromFile("bulletBig", "gfx/debug/bulletSuper.png");
+			assets.LoadTextureFromFile("door", "gfx/debug/door.png");
 			
 			assets.LoadTexture("menus/char_cat", "gfx/menus/cat_stand_01_neutral");
 			

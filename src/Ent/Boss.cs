@@ -47,12 +47,12 @@ namespace Dortatra.Ent
 
             switch (idx)
             {
-                case 1: Texture = assets.LoadTexture2("boss/1", "gfx/boss/boss1.png"); break;
-                case 2: Texture = assets.LoadTexture2("boss/2", "gfx/boss/boss2.png"); break;
+                case 1: Texture = assets.LoadTextureFromFile("boss/1", "gfx/boss/boss1.png"); break;
+                case 2: Texture = assets.LoadTextureFromFile("boss/2", "gfx/boss/boss2.png"); break;
                 // Boss 3 loads no texture, and Reset marks it Dead right away.
                 case 3: break;
-                case 4: Texture = assets.LoadTexture2("boss/4", "gfx/boss/boss4.png"); break;
-                case 5: Texture = assets.LoadTexture2("boss/5", "gfx/boss/boss5.png"); break;
+                case 4: Texture = assets.LoadTextureFromFile("boss/4", "gfx/boss/boss4.png"); break;
+                case 5: Texture = assets.LoadTextureFromFile("boss/5", "gfx/boss/boss5.png"); break;
             }
 
             this.bulletTex = assets.Tex("bulletSmall");
