@@ -122,7 +122,7 @@ namespace Dortatra.Tests
             window.Set("ab{c:red}cd {i:icon/tick}\nef", font, new Rectangle(0, 0, 400, 200));
             TextWindowChunk[] chunks = TestGame.Field<TextWindowChunk[]>(window, "chunks");
             Assert.Equal(6, TestGame.Field<int>(window, "chunkCount"));
-            Assert.Equal(new[] { "ab", "red", "cd", "icon/tick", "\n", "ef" }, chunks.Take(6).Select(c => c.Debug_string));
+            Assert.Equal(new[] { "ab", "red", "cd", "icon/tick", "\n", "ef" }, chunks.Take(6).Select(c => c.Text));
             Assert.Equal(TextWindowChunk.Types.Icon, chunks[3].Type);
             Assert.Equal(Color.Red, chunks[1].Color);
             Assert.Equal(font.LineSpacing, chunks[5].Bounds.Y);

@@ -12,10 +12,10 @@ namespace Dortatra.Data
 	{
 		public System.Xml.XmlNode GetLevelData(string levelId)
 		{
-			return entData[levelId];
+			return levelData[levelId];
 		}
 
-		Dictionary<string, XmlNode> entData = new Dictionary<string, XmlNode>();
+		Dictionary<string, XmlNode> levelData = new Dictionary<string, XmlNode>();
 
 		public ExtraLevelData()
 		{
@@ -29,7 +29,7 @@ namespace Dortatra.Data
 			foreach (XmlNode levelNode in levelNodes)
 			{
 				// A duplicate or missing id attribute throws while loading.
-				entData.Add(levelNode.Attributes["id"].Value, levelNode);
+				levelData.Add(levelNode.Attributes["id"].Value, levelNode);
 			}
 		}
 	}

@@ -120,13 +120,13 @@ namespace Dortatra.Ent
         }
 
         /// <summary>
-        /// Return true if delta2 is within delta of b
+        /// Return true if a is within delta of b
         /// </summary>        
-        public bool IsCloseTo(Vector2 delta2, Vector2 b, float delta)
+        public bool IsCloseTo(Vector2 a, Vector2 b, float delta)
         {                
-            delta2.X -= b.X;
-            delta2.Y -= b.Y;
-            float f = delta2.LengthSquared();
+            a.X -= b.X;
+            a.Y -= b.Y;
+            float f = a.LengthSquared();
             return f < delta * delta;
         }
 

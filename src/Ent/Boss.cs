@@ -92,23 +92,20 @@ namespace Dortatra.Ent
 
                     // Stream i fires every (8 - i) * 10 time units, e.g. stream 0 every 80 and
                     // stream 4 every 40.
-                    float f = (8 - i) * 0.1f * 100;
-                    float g;
-                    float h;
+                    float firePeriod = (8 - i) * 0.1f * 100;
 
-                    if (bulletTimers[i] > f)
+                    if (bulletTimers[i] > firePeriod)
                     {
-                        // Stream i gets value (i + 3) / 7 - 2, e.g. -1.57 for stream 0. Its height
+                        // Stream i gets velocity (i + 3) / 7 - 2, e.g. -1.57 for stream 0. Its height
                         // offset, 220 + 100i - 50 * bossIdx, puts later streams lower.
-                        g = ((float)i + 3f) / 7f;
-                        g = -2f + g;
-                        h = 220f + i * 100 - bossIdx * 50;
+                        float velocity = -2f + (i + 3f) / 7f;
+                        float heightOffset = 220f + i * 100 - bossIdx * 50;
 
                         // The period is subtracted rather than the timer cleared, so leftover time
                         // carries into the next shot.
-                        bulletTimers[i] -= f;
+                        bulletTimers[i] -= firePeriod;
 
-                        bulletCollections[i].Fire(g, this.Pos + new Microsoft.Xna.Framework.Vector2(0, h));
+                        bulletCollections[i].Fire(velocity, this.Pos + new Microsoft.Xna.Framework.Vector2(0, heightOffset));
                     }
                 }
 
@@ -125,7 +122,7 @@ namespace Dortatra.Ent
                 // the state then leaves Dying.
                 if (deathY + Pos.Y > 720f)
                 {
-                    cutscenes.Start("boss" + (bossIdx).ToString() + "_death");
+                    cutscenes.Start("boss" + bossIdx + "_death");
 
                     State = States.Dead;
                 }

@@ -435,8 +435,8 @@ namespace Dortatra.Ent
 
 
             // Example: from row 3 the drop ends below 3*32 + 65 = 161.
-            float dropBounceHeight2 = dropFromTileY * 32f + dropBounceHeight;
-            if (Pos.Y > dropBounceHeight2)
+            float dropBounceY = dropFromTileY * 32f + dropBounceHeight;
+            if (Pos.Y > dropBounceY)
             {
                 SetState(State.Falling);
                 canDoubleJump = true;

@@ -239,21 +239,21 @@ namespace Dortatra.Menu
             // Clamps the value because a direct byte cast of a value above 255 would wrap around
             // to a faint alpha.
             byte alpha = (byte)((bubbleAlpha > 255) ? 255 : bubbleAlpha);
-            Color col1 = new Color((byte)255,(byte)255,(byte)255,alpha);
+            Color fadeColour = new Color((byte)255,(byte)255,(byte)255,alpha);
 
             // calc offset
             Vector2 offset = isOnLeft ? new Vector2(70,200) : new Vector2(700,200);
 
             // the character, once SetContent has given one
             if (tex != null)
-                gfx.CurrentSprites.Batch.Draw(tex, new Rectangle(470 - tex.Width + (int)offset.X, 270 - tex.Height + (int)offset.Y, tex.Width, tex.Height), null, col1, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
+                gfx.CurrentSprites.Batch.Draw(tex, new Rectangle(470 - tex.Width + (int)offset.X, 270 - tex.Height + (int)offset.Y, tex.Width, tex.Height), null, fadeColour, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);
 
             // the speech bubble (using 3-scale)
-            gfx.CurrentSprites.Batch.Draw(bubbleTex[0], new Vector2(bubbleX, 196)+offset, col1);
+            gfx.CurrentSprites.Batch.Draw(bubbleTex[0], new Vector2(bubbleX, 196)+offset, fadeColour);
             // The middle slice stretches to fill the gap between the caps. Its width shrinks as
             // bubbleX grows, which gives the slide effect.
-            gfx.CurrentSprites.Batch.Draw(bubbleTex[1], new Rectangle(bubbleX + bubbleTex[0].Width + (int)offset.X, 196 + (int)offset.Y, bubbleTargetWidth - bubbleX - bubbleTex[0].Width - bubbleTex[2].Width, bubbleTex[1].Height), col1);
-            gfx.CurrentSprites.Batch.Draw(bubbleTex[2], new Vector2((bubbleTargetWidth - bubbleTex[2].Width),196)+offset, col1);
+            gfx.CurrentSprites.Batch.Draw(bubbleTex[1], new Rectangle(bubbleX + bubbleTex[0].Width + (int)offset.X, 196 + (int)offset.Y, bubbleTargetWidth - bubbleX - bubbleTex[0].Width - bubbleTex[2].Width, bubbleTex[1].Height), fadeColour);
+            gfx.CurrentSprites.Batch.Draw(bubbleTex[2], new Vector2((bubbleTargetWidth - bubbleTex[2].Width),196)+offset, fadeColour);
 
             // the text
             textWindow.Render(gfx, new Color((byte)0,(byte)0,(byte)0,(byte)textAlpha));

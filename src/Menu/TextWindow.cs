@@ -112,13 +112,13 @@ namespace Dortatra.Menu
 
             while (scan != end)
             {
-                char chunk = text[scan];
+                char ch = text[scan];
 
                 switch (scanMode)
                 {
                     case TextWindowChunk.Types.None:
                     case TextWindowChunk.Types.String:
-                        if (chunk == '{' || chunk == ' ' || chunk == '\n')
+                        if (ch == '{' || ch == ' ' || ch == '\n')
                         {
                             // A space, newline or open brace ends the current word, so
                             // "ab{c:red}cd" yields "ab", a colour chunk and "cd".
@@ -127,7 +127,7 @@ namespace Dortatra.Menu
                                 chunks[chunkCount].Type = TextWindowChunk.Types.String;
                                 chunks[chunkCount].StartIdx = lastChunkEnd;
                                 chunks[chunkCount].EndIdx = scan;
-                                chunks[chunkCount].Debug_calcString(text);
+                                chunks[chunkCount].CalcText(text);
                                 chunkCount++;
 
                                 scanMode = TextWindowChunk.Types.None;
@@ -135,35 +135,35 @@ namespace Dortatra.Menu
                             }
                         }
 
-                        if (chunk == ' ')
+                        if (ch == ' ')
                         {
                             scan++;
                             // Moving lastChunkEnd with scan keeps the skipped space out of the
                             // next word's range.
                             lastChunkEnd++;
                         }
-                        else if (chunk == '\n')
+                        else if (ch == '\n')
                         {
                             scan++;
                             chunks[chunkCount].Type = TextWindowChunk.Types.NewLine;
                             chunks[chunkCount].StartIdx = lastChunkEnd;
                             chunks[chunkCount].EndIdx = scan;
-                            chunks[chunkCount].Debug_calcString(text);
+                            chunks[chunkCount].CalcText(text);
                             chunkCount++;
                             // A newline is its own chunk one character long; lastChunkEnd moves
                             // past it so the next word starts after it.
                             lastChunkEnd++;
                         }
 
-                        else if (chunk == '{')
+                        else if (ch == '{')
                         {
                             scan++;
                             // Reads two characters past the brace without a length check; a tag
                             // must be complete, as in "{i:name}", or indexing throws.
-                            chunk = text[scan];
-                            if (chunk == 'i')
+                            ch = text[scan];
+                            if (ch == 'i')
                                 scanMode = TextWindowChunk.Types.Icon;
-                            else if (chunk == 'c')
+                            else if (ch == 'c')
                                 scanMode = TextWindowChunk.Types.Colour;
                             else
                                 System.Diagnostics.Debug.Assert(false);
@@ -186,15 +186,15 @@ namespace Dortatra.Menu
                     case TextWindowChunk.Types.Icon:
                         // Scans to the closing brace; text with an unclosed tag runs past the end
                         // and throws.
-                        while (chunk != '}')
+                        while (ch != '}')
                         {
                             scan++;
-                            chunk = text[scan];
+                            ch = text[scan];
                         }
                         chunks[chunkCount].Type = TextWindowChunk.Types.Icon;
                         chunks[chunkCount].StartIdx = lastChunkEnd;
                         chunks[chunkCount].EndIdx = scan;
-                        chunks[chunkCount].Debug_calcString(text);
+                        chunks[chunkCount].CalcText(text);
                         chunkCount++;
 
                         scanMode = TextWindowChunk.Types.None;
@@ -205,15 +205,15 @@ namespace Dortatra.Menu
                         break;
 
                     case TextWindowChunk.Types.Colour:
-                        while (chunk != '}')
+                        while (ch != '}')
                         {
                             scan++;
-                            chunk = text[scan];
+                            ch = text[scan];
                         }
                         chunks[chunkCount].Type = TextWindowChunk.Types.Colour;
                         chunks[chunkCount].StartIdx = lastChunkEnd;
                         chunks[chunkCount].EndIdx = scan;
-                        chunks[chunkCount].Debug_calcString(text);
+                        chunks[chunkCount].CalcText(text);
                         chunkCount++;
 
                         scanMode = TextWindowChunk.Types.None;
@@ -229,7 +229,7 @@ namespace Dortatra.Menu
                 chunks[chunkCount].Type = TextWindowChunk.Types.String;
                 chunks[chunkCount].StartIdx = lastChunkEnd;
                 chunks[chunkCount].EndIdx = scan;
-                chunks[chunkCount].Debug_calcString(text);
+                chunks[chunkCount].CalcText(text);
                 chunkCount++;
 
                 scanMode = TextWindowChunk.Types.None;
@@ -256,7 +256,7 @@ namespace Dortatra.Menu
                         break;
 
                     case TextWindowChunk.Types.String:
-                        Vector2 length = font.MeasureString(chunks[i].Debug_string);
+                        Vector2 length = font.MeasureString(chunks[i].Text);
                         chunks[i].Bounds = new Rectangle(
                             0, 0, (int)length.X, (int)length.Y);
                         break;
@@ -264,7 +264,7 @@ namespace Dortatra.Menu
                     case TextWindowChunk.Types.Icon:
                         // The icon name between ':' and '}' is the texture key, and the icon takes
                         // the texture's full size.
-                        Texture2D texture = assets.Tex(chunks[i].Debug_string);
+                        Texture2D texture = assets.Tex(chunks[i].Text);
                         chunks[i].Bounds = new Rectangle(0, 0, texture.Width, texture.Height);
                         chunks[i].Tex = texture;
                         break;
@@ -385,7 +385,7 @@ namespace Dortatra.Menu
                         break;
 
                     case TextWindowChunk.Types.Colour:
-                        if (chunks[i].Debug_string != "ori")
+                        if (chunks[i].Text != "ori")
                         {
                             thisColor = chunks[i].Color;
                             // Keeps the caller's alpha so fading the window also fades tagged
@@ -404,7 +404,7 @@ namespace Dortatra.Menu
                     case TextWindowChunk.Types.String:
                         gfx.CurrentSprites.Batch.DrawString(
                             font,
-                            chunks[i].Debug_string,
+                            chunks[i].Text,
                             new Vector2(chunks[i].Bounds.X, chunks[i].Bounds.Y),
                             thisColor);
                         break;

@@ -19,7 +19,7 @@ namespace Dortatra.Menu
 		public Types Type;
 		public int StartIdx;
 		public int EndIdx;
-		public string Debug_string;
+		public string Text;
 		public Rectangle Bounds;
 		public Texture2D Tex;
 		public Color Color;
@@ -30,7 +30,7 @@ namespace Dortatra.Menu
 			Type = Types.None;
 			StartIdx = -1;
 			EndIdx = -1;
-			Debug_string = string.Empty;
+			Text = string.Empty;
 			
 			Tex = null;
 			Bounds = new Rectangle();
@@ -39,9 +39,9 @@ namespace Dortatra.Menu
 		}
 		
 		
-		public void Debug_calcString(string text) {
+		public void CalcText(string text) {
 			// EndIdx is exclusive; both indices must be set before this is called.
-			Debug_string = text.Substring(StartIdx, EndIdx-StartIdx);
+			Text = text.Substring(StartIdx, EndIdx-StartIdx);
 		}
 		
 		
@@ -49,7 +49,7 @@ namespace Dortatra.Menu
 			System.Diagnostics.Debug.Assert(Type==Types.Colour);
 			// Colour codes are three letters; "ori" gives transparent black, and unknown codes
 			// assert in debug builds.
-			switch(Debug_string) {
+			switch(Text) {
 			case "ori": Color = Color.Transparent; break;
 			case "red": Color = Color.Red; break;
 			case "gre": Color = Color.DarkGreen; break;

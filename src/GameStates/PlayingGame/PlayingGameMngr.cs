@@ -54,9 +54,9 @@ namespace Dortatra.GameStates.PlayingGame
             // Get list of levels
             System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
             xmlDoc.Load(StorageContainer.TitleLocation + @"/content/xmldata/extra_entity_data.xml");
-            System.Xml.XmlNodeList cutscenes = xmlDoc.SelectNodes("extra_entity_data/levels/level");
+            System.Xml.XmlNodeList levelNodes = xmlDoc.SelectNodes("extra_entity_data/levels/level");
 
-            foreach (System.Xml.XmlNode node in cutscenes)
+            foreach (System.Xml.XmlNode node in levelNodes)
             {
                 Load_LoadLevel(assets, node, levelsPath);
             }
