@@ -435,9 +435,7 @@ namespace Dortatra.Data
                     {
                         // Stops the box one pixel short of the blocking row's top edge, whatever
                         // its height. The result is measured from tl.Y, not from the bottom edge.
-                        float oldDist = (currTileY * 32 - 1 - size.Y) - (tl.Y);
-
-                        results.DistPossible = oldDist;
+                        results.DistPossible = (currTileY * 32 - 1 - size.Y) - tl.Y;
                     }
   
                     return;
@@ -577,8 +575,7 @@ namespace Dortatra.Data
 
         private void RenderBgLayer(GfxData gfx, int layerIdx, Vector2 offset)
         {
-            Texture2D tex;
-            tex = bgTextures[layerIdx];
+            Texture2D tex = bgTextures[layerIdx];
             if (tex != null)
             {
                 gfx.CurrentSprites.Batch.Draw(tex, offset, Color.White);
@@ -595,8 +592,7 @@ namespace Dortatra.Data
 
             // The texture is loaded from file on each activation, so leaving and reloading a level
             // loads it again.
-            Texture2D result = Texture2D.FromFile(gfx.Dev, texturePath + attr.Value);
-            return result;
+            return Texture2D.FromFile(gfx.Dev, texturePath + attr.Value);
         }
 
 

@@ -50,8 +50,7 @@ namespace Dortatra.Engine
         public bool IsPressed(Inputs buttons)
         {
             // Return true if pressed this frame
-            bool pressed = (current[(int)buttons] && old[(int)buttons] == false);
-            return pressed;
+            return (current[(int)buttons] && old[(int)buttons] == false);
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace Dortatra.Ent
 			// The flash alpha cycles every 256 time units. When vulnerable or at zero health the
 			// sprite is drawn opaque white instead.
 			int flashTime = (int)flashTimer%256;
-			Microsoft.Xna.Framework.Color flashColour = new Microsoft.Xna.Framework.Color(255, 255, 255, (int)Misc.Lerp.RampUpDown(flashTime, 255, 16, 32));
+			Microsoft.Xna.Framework.Color flashColour = new Microsoft.Xna.Framework.Color(255, 255, 255, Misc.Lerp.RampUpDown(flashTime, 255, 16, 32));
 
 			if (playingGame.Osd.IsVulnerable || playingGame.Osd.Health <= 0)
 				flashColour = Microsoft.Xna.Framework.Color.White;

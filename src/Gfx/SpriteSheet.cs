@@ -100,7 +100,7 @@ namespace Dortatra.Gfx
             
             // The source rectangle picks out the current cell, for example cell (2,1) with 32x32
             // cells starts at (64,32).
-            sBatch.Draw(m_sheet, pos, new Rectangle?(new Rectangle(m_currentCell.X * m_cellSizeInPixels.X, m_currentCell.Y * m_cellSizeInPixels.Y, m_cellSizeInPixels.X, m_cellSizeInPixels.Y)), color);
+            sBatch.Draw(m_sheet, pos, new Rectangle(m_currentCell.X * m_cellSizeInPixels.X, m_currentCell.Y * m_cellSizeInPixels.Y, m_cellSizeInPixels.X, m_cellSizeInPixels.Y), color);
         }
 
         //Called when animation needed to be change

@@ -185,10 +185,8 @@ namespace Dortatra.Menu
             ProcessSelectionChange();
 
             // Update all controls
-            ControlBase c;
-            foreach (object h in controls.Values)
+            foreach (ControlBase c in controls.Values)
             {
-                c = (ControlBase) h;
                 // Controls only read input while the dialog is fully Open, not during the Opening
                 // or Closing transitions.
                 c.Update(update, State == States.Open);
@@ -211,9 +209,8 @@ namespace Dortatra.Menu
                     // Assume open, then fall back to Opening if any control has not reached
                     // OpenActive yet; an empty dialog opens immediately.
                     State = States.Open;
-                    foreach (object h in controls.Values)
+                    foreach (ControlBase c in controls.Values)
                     {
-                        c = (ControlBase) h;
                         // A control sitting in OpenInactive keeps the dialog in Opening
                         // indefinitely.
                         if (c.State != ControlBase.States.OpenActive)
@@ -226,9 +223,8 @@ namespace Dortatra.Menu
                     // Same pattern as Opening: the dialog is Closed only once every control
                     // reports Closed.
                     State = States.Closed;
-                    foreach (object h in controls.Values)
+                    foreach (ControlBase c in controls.Values)
                     {
-                        c = (ControlBase) h;
                         if (c.State != ControlBase.States.Closed)
                         {
                             State = States.Closing;

@@ -9,8 +9,7 @@ namespace Dortatra.Misc
 		/// 2. Limit must not be zero.
 		/// </summary>
 		public static Vector2 Calc(int x1, int y1, int x2, int y2, int progress, int limit) {
-			var vec = new Vector2((x2*progress+x1*(limit-progress))/limit, (y2*progress+y1*(limit-progress))/limit);
-			return vec;
+			return new Vector2((x2*progress+x1*(limit-progress))/limit, (y2*progress+y1*(limit-progress))/limit);
 		}
 		
 		
