@@ -61,9 +61,9 @@ namespace Dortatra.GameStates
 			gfx.MainTarget.SetAsRenderTarget(true);
 			gfx.Dev.Clear(Microsoft.Xna.Framework.Graphics.ClearOptions.DepthBuffer | Microsoft.Xna.Framework.Graphics.ClearOptions.Target, new Microsoft.Xna.Framework.Color(55, 91, 47), 1f, 0);
 
-			// The pass loop runs from Early while the pass's integer value is below 3. Every
-			// manager receives every pass and ignores the ones it does not draw in.
-			for (Engine.RenderPasses pass = Engine.RenderPasses.Early; (int)pass < 3; pass++)
+			// The pass loop runs from Early up to, but not including, Count. Every manager
+			// receives every pass and ignores the ones it does not draw in.
+			for (Engine.RenderPasses pass = Engine.RenderPasses.Early; pass < Engine.RenderPasses.Count; pass++)
 			{
 				PlayingGame.Render(gfx, pass);
 				Cutscenes.Render(gfx, pass);
