@@ -572,11 +572,11 @@ namespace Dortatra.Ent
             float newY = results.DistPossible;
 
             // Then try and consolidate vertical position with clinging to horizontal wall, by by using a possibly changed y value
-            Microsoft.Xna.Framework.Vector2 oldPos = new Microsoft.Xna.Framework.Vector2(Pos.X, Pos.Y + newY);
+            Microsoft.Xna.Framework.Vector2 movedPos = new Microsoft.Xna.Framework.Vector2(Pos.X, Pos.Y + newY);
             // A one-pixel probe toward the wall at the new height. Only if it still touches just
             // tile 2 is the vertical move kept.
             results.DistReq = isClingingToTheLeft ? -1 : 1;
-            playingGame.Level.AttemptMoveX(oldPos, size, results);
+            playingGame.Level.AttemptMoveX(movedPos, size, results);
             if (results.OnlyTouched(2))      // Still on a wall
             {
                 Pos.Y += newY;
